@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// Subclasses override only the touch phases they need; each default does nothing.
+/// </summary>
+public class TouchObject : MonoBehaviour {
+
+	public virtual void TouchBegin ()
+	{
+
+	}
+
+	public virtual void TouchMove ()
+	{
+
+	}
+
+	public virtual void TouchStationary ()
+	{
+
+	}
+	
+	public virtual void TouchEnd ()
+	{
+
+	}
+}

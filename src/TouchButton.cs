@@ -3,14 +3,14 @@ using UnityEngine;
 /// <summary>
 /// Subclasses override only the touch phases they need; each default does nothing.
 /// </summary>
-public class TouchObject : MonoBehaviour {
+public class TouchButton : MonoBehaviour {
 
 	public virtual void TouchBegin ()
 	{
 
 	}
 
-	public virtual void TouchMove ()
+	public virtual void TouchMove (Vector2 d)
 	{
 
 	}

@@ -270,8 +270,7 @@ public class BeatHold : Beat
 		if (judged) {
 			v.y = 0;
 		} else if (v.y < BEAT_SCALE && beatTime <= AudioTime()) {
-			// Max, not Min, so the first step already jumps straight to full BEAT_SCALE.
-			v.y = Mathf.Max(BEAT_SCALE,
+			v.y = Mathf.Min(BEAT_SCALE,
 				v.y + Time.deltaTime * BEAT_SCALE * 3f);
 		}
 		sphereShadow.scale = v;

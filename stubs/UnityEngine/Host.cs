@@ -45,6 +45,9 @@ namespace UnityEngine {
       Screen.width = 960;
       Screen.height = 640;
       Resources.prefabs.Clear();
+      PlayerPrefs.saved.Clear();
+      AndroidJavaObject.hasVibrator = false;
+      AndroidJavaObject.vibrations.Clear();
       Application.systemLanguage = SystemLanguage.English;
       Application.openedURL = Application.loadedLevelName = null;
     }
@@ -177,6 +180,13 @@ namespace UnityEngine {
   public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
   public class AsyncOperation { }
+
+  // Kept in memory.
+  public static class PlayerPrefs {
+    internal static Dictionary<string, object> saved = new Dictionary<string, object>();
+    public static int GetInt(string key, int defaultValue = 0) { return saved.TryGetValue(key, out var v) ? (int)v : defaultValue; }
+    public static void SetInt(string key, int value) { saved[key] = value; }
+  }
 
   public static class Application {
     public static SystemLanguage systemLanguage;

@@ -89,11 +89,15 @@ namespace UnityEngine {
     public void Play() { _startedAt = Time.time; }
   }
 
-  // Clips by name with their lengths; a clip plays for its length.
+  // Clips by name with their lengths; a clip plays for its length. The last one played is kept in clip.
   public class Animation : Behaviour {
     public Dictionary<string, float> clips = new Dictionary<string, float>();
+    public string clip;
     float _end;
     public bool isPlaying { get { return Time.time < _end; } }
-    public void Play(string clip) { _end = Time.time + clips[clip]; }
+    public void Play(string name) {
+      clip = name;
+      _end = Time.time + clips[name];
+    }
   }
 }

@@ -47,6 +47,10 @@ namespace UnityEngine {
       transform = AddComponent<Transform>();
     }
 
+    public static GameObject Find(string name) {
+      return Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+    }
+
     internal bool activeInHierarchy {
       get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,9 +30,9 @@ public class HoldNoteTests : SceneTest {
   void HoldFor(BeatHold beat, Note note, float share) {
     RunTo(note.time - 0.2f);
     GameScreen.Finger(TouchPhase.Began, _player, note);
-    while (_player.AudioTime() < note.time - 0.02f) GameScreen.Finger(TouchPhase.Stationary, _player, note);
+    Rest(note, note.time - 0.02f);
     Assert.Null(Part<exSpriteAnimation>(beat).clip);
-    while (_player.AudioTime() < note.time + share * note.holdTime) GameScreen.Finger(TouchPhase.Stationary, _player, note);
+    Rest(note, note.time + share * note.holdTime);
     GameScreen.Finger(TouchPhase.Ended, _player, note);
   }
 
@@ -61,6 +62,8 @@ public class HoldNoteTests : SceneTest {
     Assert.Equal(new[] { 1, 1, 1, 1, 1 }, new[] { results[0].critical, results[1].perfect, results[2].good, results[3].bad, results[4].miss });
     var explosions = notes.ConvertAll(n => Part<exSpriteAnimation>(n, "Near").clip);
     Assert.Equal(new[] { "CriticalExplode", "Explode", "Explode", null, null }, explosions);
+    // Each press and each release vibrates.
+    Assert.Equal(Enumerable.Repeat(50L, 10), AndroidJavaObject.vibrations);
   }
 
   [Fact]
@@ -82,13 +85,6 @@ public class HoldNoteTests : SceneTest {
   }
 
   [Fact]
-  public void PressAndReleaseEachVibrate() {
-    var note = Chart(0.5f, 1f);
-    HoldFor(Spawn(note), note, 1.1f);
-    Assert.Equal(new long[] { 50, 50 }, AndroidJavaObject.vibrations);
-  }
-
-  [Fact]
   public void WithoutAVibratorClickSoundIsSavedOffAndTheNextNoteIsMuted() {
     AndroidJavaObject.hasVibrator = false;
     var note = Chart(0.5f, 1f);
@@ -104,37 +100,36 @@ public class HoldNoteTests : SceneTest {
     Assert.Equal(ClickSoundOption.Off, PlayerRecord.clickSound);
   }
 
-  [Fact]
-  public void TheTrackGrowsToItsLengthAndTheNoteLightsUpAtItsBeat() {
-    var note = Spawn(Chart(0.5f, 1.5f));
-    var track = Part<exSprite>(note, "HoldTrack");
-    var near = Part<exSprite>(note, "Near");
-    RunTo(0.25f);
-    Assert.InRange(track.scale.y, 0.4f, 0.6f);
-    RunTo(1.4f);
-    Assert.Equal(2f, track.scale.y);
-    Assert.False(near.gameObject.activeSelf);
-
-    RunTo(1.5f);
-    Assert.InRange(note.transform.position.z, -70f, 0f);
-    Assert.True(near.gameObject.activeSelf);
-    Assert.Equal(1f, near.color.r);
-    RunTo(1.64f);
-    Assert.Equal(1f, near.color.r);
-    RunTo(1.69f);
-    Assert.InRange(near.color.r, 0.5f, 0.95f);
+  void Rest(Note note, float until) {
+    while (_player.AudioTime() < until) GameScreen.Finger(TouchPhase.Stationary, _player, note);
   }
 
   [Fact]
-  public void WhileHeldTheShadowGrowsStepByStepAndTheLightFollowsTheScanLine() {
-    var chart = Chart(0.5f, 1f);
+  public void TheTrackGrowsTheNoteLightsUpAtItsBeatAndWhileHeldFollowsTheScanLine() {
+    var chart = Chart(0.5f, 1.5f);
     var note = Spawn(chart);
+    var track = Part<exSprite>(note, "HoldTrack");
+    var near = Part<exSprite>(note, "Near");
     var shadow = Part<exSprite>(note, "LightAddRoot", "Shadow");
-    RunTo(0.9f);
+    RunTo(0.25f);
+    Assert.InRange(track.scale.y, 0.4f, 0.6f);
+    RunTo(1.3f);
     GameScreen.Finger(TouchPhase.Began, _player, chart);
-    while (_player.AudioTime() < 1.05f) GameScreen.Finger(TouchPhase.Stationary, _player, chart);
+    Rest(chart, 1.4f);
+    Assert.Equal(2f, track.scale.y);
+    Assert.False(near.gameObject.activeSelf);
+
+    Rest(chart, 1.5f);
+    Assert.InRange(note.transform.position.z, -70f, 0f);
+    Assert.True(near.gameObject.activeSelf);
+    Assert.Equal(1f, near.color.r);
+    Rest(chart, 1.55f);
     Assert.InRange(shadow.scale.y, 0.1f, 1.5f);
-    while (_player.AudioTime() < 1.5f) GameScreen.Finger(TouchPhase.Stationary, _player, chart);
+    Rest(chart, 1.64f);
+    Assert.Equal(1f, near.color.r);
+    Rest(chart, 1.69f);
+    Assert.InRange(near.color.r, 0.5f, 0.95f);
+    Rest(chart, 2f);
     Assert.Equal(1.6f, shadow.scale.y);
     float bar;
     _player.BarPosition(out bar);
@@ -142,10 +137,11 @@ public class HoldNoteTests : SceneTest {
   }
 
   [Fact]
-  public void WhilePausedTheTrackStopsAndTheHoldIsKept() {
+  public void PausingStopsTheTrackKeepsTheHoldAndPausesTheSpriteAnimation() {
     var chart = Chart(0.5f, 1f);
     var note = Spawn(chart);
     var track = Part<exSprite>(note, "HoldTrack");
+    var animation = Part<exSpriteAnimation>(note);
     RunTo(0.2f);
     _player.paused = true;
     float grown = track.scale.y;
@@ -155,23 +151,7 @@ public class HoldNoteTests : SceneTest {
     _player.paused = false;
     RunTo(0.9f);
     GameScreen.Finger(TouchPhase.Began, _player, chart);
-    while (_player.AudioTime() < 1.2f) GameScreen.Finger(TouchPhase.Stationary, _player, chart);
-    // The game pauses in the frame of a touch, and the finger is lifted while it is paused.
-    note.TouchMove(Vector2.one);
-    _player.paused = true;
-    RunTo(2.2f);
-    Assert.Equal(1, _result.critical);
-  }
-
-  [Fact]
-  public void AnAppComingBackOrLosingFocusPausesTheSpriteAnimation() {
-    var chart = Chart(0.5f, 1f);
-    var note = Spawn(chart);
-    var animation = Part<exSpriteAnimation>(note);
-    RunTo(0.9f);
-    GameScreen.Finger(TouchPhase.Began, _player, chart);
-    while (_player.AudioTime() < 1.05f) GameScreen.Finger(TouchPhase.Stationary, _player, chart);
-
+    Rest(chart, 1.2f);
     note.gameObject.SendMessage("OnApplicationPause", true);
     Assert.False(animation.IsPaused());
     note.gameObject.SendMessage("OnApplicationPause", false);
@@ -180,5 +160,11 @@ public class HoldNoteTests : SceneTest {
     Assert.False(animation.IsPaused());
     note.gameObject.SendMessage("OnApplicationFocus", false);
     Assert.True(animation.IsPaused());
+
+    // The game pauses in the frame of a touch, and the finger is lifted while it is paused.
+    note.TouchMove(Vector2.one);
+    _player.paused = true;
+    RunTo(2.2f);
+    Assert.Equal(1, _result.critical);
   }
 }

@@ -49,6 +49,7 @@ namespace UnityEngine {
       AndroidJavaObject.hasVibrator = false;
       AndroidJavaObject.vibrations.Clear();
       Application.systemLanguage = SystemLanguage.English;
+      Application.internetReachability = NetworkReachability.NotReachable;
       Application.openedURL = Application.loadedLevelName = null;
     }
 
@@ -148,7 +149,7 @@ namespace UnityEngine {
     public static void Log(object message) { Console.WriteLine(message); }
   }
 
-  public enum KeyCode { None, Escape }
+  public enum KeyCode { Escape }
 
   public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -162,7 +163,6 @@ namespace UnityEngine {
     public static Touch[] touches = new Touch[0];
     public static List<KeyCode> keysDown = new List<KeyCode>();
     public static int touchCount { get { return touches.Length; } }
-    public static Touch GetTouch(int index) { return touches[index]; }
     public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
   }
 
@@ -177,7 +177,7 @@ namespace UnityEngine {
 
   public enum SystemLanguage { English, Japanese, Korean, Chinese }
 
-  public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+  public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
   public class AsyncOperation { }
 
@@ -186,10 +186,14 @@ namespace UnityEngine {
     internal static Dictionary<string, object> saved = new Dictionary<string, object>();
     public static int GetInt(string key, int defaultValue = 0) { return saved.TryGetValue(key, out var v) ? (int)v : defaultValue; }
     public static void SetInt(string key, int value) { saved[key] = value; }
+    public static string GetString(string key, string defaultValue = "") { return saved.TryGetValue(key, out var v) ? (string)v : defaultValue; }
+    public static void SetString(string key, string value) { saved[key] = value; }
   }
 
   public static class Application {
     public static SystemLanguage systemLanguage;
+    public static NetworkReachability internetReachability;
+    public static string persistentDataPath;
     // Kept for the host to read: there is no browser and there are no scenes here.
     public static string openedURL, loadedLevelName;
 

@@ -50,7 +50,7 @@ namespace UnityEngine {
       AndroidJavaObject.vibrations.Clear();
       Application.systemLanguage = SystemLanguage.English;
       Application.internetReachability = NetworkReachability.NotReachable;
-      Application.openedURL = Application.loadedLevelName = null;
+      Application.openedURL = Application.loadedLevelName = Application.persistentDataPath = null;
     }
 
     static IEnumerable<MonoBehaviour> Behaviours() {

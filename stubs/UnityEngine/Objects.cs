@@ -1,9 +1,7 @@
 // A stand-in for the Unity engine, not the engine: objects, components and their messages.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine {
   public class Object {

@@ -104,13 +104,12 @@ namespace UnityEngine {
 
   public class MonoBehaviour : Behaviour {
     internal bool awoken, started;
-    internal List<IEnumerator> routines = new List<IEnumerator>();
-    internal Dictionary<IEnumerator, int> yieldedIn = new Dictionary<IEnumerator, int>();
+    // Each running coroutine, with the frame in which it last yielded.
+    internal Dictionary<IEnumerator, int> routines = new Dictionary<IEnumerator, int>();
 
     // Runs to the first yield at once, then a step a frame (at the frame's end after a
     // WaitForEndOfFrame).
     public void StartCoroutine(IEnumerator routine) {
-      routines.Add(routine);
       Step(routine);
     }
 
@@ -121,13 +120,14 @@ namespace UnityEngine {
     public void StopAllCoroutines() { routines.Clear(); }
 
     internal void Step(IEnumerator routine) {
-      if (routine.MoveNext()) yieldedIn[routine] = Host.frame;
+      if (routine.MoveNext()) routines[routine] = Host.frame;
       else routines.Remove(routine);
     }
 
     internal void StepAll(bool endOfFrame) {
-      foreach (var r in routines.ToArray()) {
-        if (routines.Contains(r) && (r.Current is WaitForEndOfFrame) == endOfFrame && (endOfFrame || yieldedIn[r] < Host.frame)) {
+      foreach (var r in routines.Keys.ToArray()) {
+        int yielded;
+        if (routines.TryGetValue(r, out yielded) && (r.Current is WaitForEndOfFrame) == endOfFrame && (endOfFrame || yielded < Host.frame)) {
           Step(r);
         }
       }

@@ -24,7 +24,7 @@ public static class GameScreen {
       result.critical, result.perfect, result.good, result.bad, result.miss);
   }
 
-  static Note Hold(float x, float time) {
+  public static Note Hold(float x, float time) {
     return new Note { type = NoteType.Hold, position = new Vector2(x, 0.5f), time = time, activeTime = time - 0.5f, holdTime = 1f };
   }
 

@@ -12,10 +12,6 @@ public class HoldNoteTests : SceneTest {
     AndroidJavaObject.hasVibrator = true;
   }
 
-  static Note Chart(float x, float time) {
-    return new Note { position = new Vector2(x, 0.5f), time = time, activeTime = time - 0.5f, holdTime = 1f };
-  }
-
   // The track grows 2 units a second.
   BeatHold Spawn(Note note, GameResult result = null) {
     return BeatHold.pool.prefab.GetComponent<BeatHold>().Clone(_player, result ?? _result, note, 0.8f);
@@ -49,11 +45,11 @@ public class HoldNoteTests : SceneTest {
     var notes = new List<BeatHold>();
     for (int i = 0; i < shares.Length; i++) {
       results.Add(new GameResult());
-      notes.Add(Spawn(Chart(0.1f + 0.2f * i, 1 + 2 * i), results[i]));
+      notes.Add(Spawn(GameScreen.Hold(0.1f + 0.2f * i, 1 + 2 * i), results[i]));
     }
-    Spawn(Chart(0.5f, 11f));
+    Spawn(GameScreen.Hold(0.5f, 11f));
 
-    for (int i = 0; i < shares.Length; i++) HoldFor(notes[i], Chart(0.1f + 0.2f * i, 1 + 2 * i), shares[i]);
+    for (int i = 0; i < shares.Length; i++) HoldFor(notes[i], GameScreen.Hold(0.1f + 0.2f * i, 1 + 2 * i), shares[i]);
     RunTo(11.25f);
     Assert.Equal(0, _result.miss);
     RunTo(11.35f);
@@ -68,7 +64,7 @@ public class HoldNoteTests : SceneTest {
 
   [Fact]
   public void AJudgedNoteVanishesIntoThePoolAndIsReusedFresh() {
-    var first = Spawn(Chart(0.5f, 1f));
+    var first = Spawn(GameScreen.Hold(0.5f, 1f));
     RunTo(1.35f);
     Assert.Equal("BeatVanish", Part<exSpriteAnimation>(first).clip);
     Assert.True(first.gameObject.activeSelf);
@@ -76,7 +72,7 @@ public class HoldNoteTests : SceneTest {
     Assert.False(first.gameObject.activeSelf);
 
     var result = new GameResult();
-    var second = Spawn(Chart(0.5f, 2.5f), result);
+    var second = Spawn(GameScreen.Hold(0.5f, 2.5f), result);
     Assert.Same(first, second);
     Assert.Equal(0f, Part<exSprite>(second, "HoldTrack").scale.y);
     RunTo(3f);
@@ -87,12 +83,12 @@ public class HoldNoteTests : SceneTest {
   [Fact]
   public void WithoutAVibratorClickSoundIsSavedOffAndTheNextNoteIsMuted() {
     AndroidJavaObject.hasVibrator = false;
-    var note = Chart(0.5f, 1f);
+    var note = GameScreen.Hold(0.5f, 1f);
     HoldFor(Spawn(note), note, 1.1f);
     Assert.Equal(ClickSoundOption.Off, PlayerRecord.clickSound);
 
     AndroidJavaObject.hasVibrator = true;
-    note = Chart(0.2f, 3f);
+    note = GameScreen.Hold(0.2f, 3f);
     var next = Spawn(note);
     Assert.False(next.audio.enabled);
     HoldFor(next, note, 1.1f);
@@ -106,7 +102,7 @@ public class HoldNoteTests : SceneTest {
 
   [Fact]
   public void TheTrackGrowsTheNoteLightsUpAtItsBeatAndWhileHeldFollowsTheScanLine() {
-    var chart = Chart(0.5f, 1.5f);
+    var chart = GameScreen.Hold(0.5f, 1.5f);
     var note = Spawn(chart);
     var track = Part<exSprite>(note, "HoldTrack");
     var near = Part<exSprite>(note, "Near");
@@ -138,7 +134,7 @@ public class HoldNoteTests : SceneTest {
 
   [Fact]
   public void PausingStopsTheTrackKeepsTheHoldAndPausesTheSpriteAnimation() {
-    var chart = Chart(0.5f, 1f);
+    var chart = GameScreen.Hold(0.5f, 1f);
     var note = Spawn(chart);
     var track = Part<exSprite>(note, "HoldTrack");
     var animation = Part<exSpriteAnimation>(note);

@@ -22,10 +22,6 @@ public class BeatHold : Beat
 	private float holdTime;
 	private bool holding;
 
-	public BeatHold()
-	{
-	}
-
 	/// <summary>
 	/// Prepares a pooled note for note n. secTime is how many seconds the track takes to grow one
 	/// BEAT_SCALE unit of length.

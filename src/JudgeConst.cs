@@ -12,8 +12,4 @@ public class JudgeConst
 	static public float CLICK_POST = -0.07f;
 	static public float DRAG_PRE = 0.2f;
 	static public float DRAG_POST = -0.1f;
-
-	public JudgeConst()
-	{
-	}
 }

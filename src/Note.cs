@@ -18,8 +18,4 @@ public class Note {
 	public int next;
 	public List<Vector4> track;
 	public ScanDir dir;
-
-	public Note()
-	{
-	}
 }
